@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LevelInfo : MonoBehaviour
+{
+    public Vector3 posCam;
+    public int time;
+    public int[] scores;
+}

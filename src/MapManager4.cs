@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MapManager4 : MonoBehaviour
+{
+    public GameObject hijo;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class anim : MonoBehaviour {
+
+	public void Llamar(){
+		((Level4Manager)LevelManager.instance).haveHelp.MostrarPanel ();
+	}
+
+}
