@@ -569,13 +569,13 @@ public class MapManager : MonoBehaviour
 	public void _PlayLevel()
 	{
 		SoundManager.instance.PlaySound(1);
-		StartCoroutine("GoToLevel", levelSelected);
+		StartCoroutine("GoToLevel");
 	}
 
 	public void _BackToTitle()
 	{
 		levelSelected = "Title";
-		StartCoroutine("GoToLevel", levelSelected);
+		StartCoroutine("GoToLevel");
 	}
 
 	public void _WatchVideo()
@@ -693,7 +693,7 @@ public class MapManager : MonoBehaviour
 			}
 			else
 			{
-				PlayerPrefs.SetString("currentLevel", PlayerPrefs.GetInt("Level" + name, 1).ToString());
+				PlayerPrefs.SetString("currentLevel" + name, PlayerPrefs.GetInt("Level" + name, 1).ToString());
 			}
 		}
 		else if (levelSelected.Contains("tw")) // 61_tw  >  61_tw_1
@@ -707,7 +707,7 @@ public class MapManager : MonoBehaviour
 			}
 			else
 			{
-				PlayerPrefs.SetString("currentLevel" + name, PlayerPrefs.GetInt("Level", 1).ToString());
+				PlayerPrefs.SetString("currentLevel" + name, PlayerPrefs.GetInt("Level" + name, 1).ToString());
 			}
 		}
 		else

@@ -79,7 +79,8 @@ public class PopUpLastLevel : PopUp
             title.text = level;
         }
 
-        starsText.text = GetTotalStars() + "/" + totalStars;
+        currentStars = GetTotalStars();
+        starsText.text = currentStars + "/" + totalStars;
         Debug.Log(totalStars + string.Empty);
         ButtonEnabled(canPlay);
         Show(b);
