@@ -197,7 +197,7 @@ public class Level96 : LevelManager
         fade.FadeOut();
         yield return new WaitForSeconds(0.1333336f);
 
-        if (scene == "Map" && Stars > 0)
+        if (scene == "Map" && PlayerPrefs.GetInt("ScoreLevel96" + (IsChaos ? "_Chaos" : string.Empty), 0) > 0)
         {
 
         	if (IsChaos)
