@@ -65,7 +65,10 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray())
+            {
                 go.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear();
             routines.Clear();
             invocations.Clear();
