@@ -113,7 +113,7 @@ public class GameHost
     }
 
     /// <summary>The object at a slash-separated path of names from a root object.</summary>
-    static GameObject Find(string path)
+    public static GameObject Find(string path)
     {
         string[] parts = path.Split(new[] { '/' }, 2);
         foreach (GameObject root in Engine.Roots())

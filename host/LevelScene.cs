@@ -29,7 +29,7 @@ static partial class Scenes
         Transform help = Go("Help", blocks, tag: "Ayuda").transform;
         level.punto = Go("Point", help, 0, -6, false);
         level.flecha = Go("Arrow", help, 0, -5, false);
-        level.flecha.transform.eulerAngles = new Vector3(0, 0, 20);
+        level.flecha.transform.eulerAngles = new Vector3(0, 0, 160);
         Block<BlockManager>(blocks, "Block", -2, 4, impact, impactChaos);
         if (!int.TryParse(name, out int number))
             number = 5;

@@ -67,7 +67,7 @@ static partial class Scenes
         map.chaosWorld = Go("ChaosWorld", y: ChaosY);
         map.levelsChaos = Platforms("LevelsChaos", map.chaosWorld.transform, 11);
         CSHighlighterController chaosGlow = map.levelsChaos.gameObject.Add<CSHighlighterController>();
-        GameObject player = Go("Player", world.transform);
+        GameObject player = Go("Player");
         map.player = player.transform;
         MapBall ball = player.Add<MapBall>();
         ball.materials = new[] { new Material("Ball"), new Material("BallChaos") };
@@ -119,10 +119,12 @@ static partial class Scenes
         worlds.player = player.transform;
         map.worldManager = worlds;
         Settings settings = Settings(ui);
-        Btn(settings.transform, "Help", map._Help);
-        Btn(settings.transform, "Credits", map._Credits);
-        Btn(settings.transform, "Restore", map._RestorePurchases);
-        Btn(settings.transform, "Title", map._BackToTitle);
+        Translate labels = settings.gameObject.Add<Translate>();
+        labels.claves = new[] { "help", "credits", "restore", "title" };
+        labels.textos = new Text[4];
+        UnityAction[] actions = { map._Help, map._Credits, map._RestorePurchases, map._BackToTitle };
+        for (int i = 0; i < 4; i++)
+            labels.textos[i] = Txt(Btn(settings.transform, labels.claves[i].Substring(0, 1).ToUpper() + labels.claves[i].Substring(1), actions[i]).transform, "Text");
 
         ColorManager colors = Go("Colors").Add<ColorManager>();
         colors.cam = map.cameraNormal;
