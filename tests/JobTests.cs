@@ -10,11 +10,6 @@ public class JobTests
     // A player at level 12 with the hint tutorial behind them.
     static readonly object[] Level12 = { "StartText", 1, "Level", 12, "currentLevel", "12", "Lives", 20, "UsadoAyudas", 1, "GastadoVidas", 1 };
 
-    static object[] With(object[] prefs, params object[] more)
-    {
-        return prefs.Concat(more).ToArray();
-    }
-
     [Fact]
     public void Job01_TitleShowsProgressAndPlayGoesToStartTextFirstThenMap()
     {

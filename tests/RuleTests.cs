@@ -9,11 +9,7 @@ public class RuleTests
 {
     static object[] Player(int level, params object[] more)
     {
-        object[] prefs = { "StartText", 1, "Level", level, "currentLevel", level.ToString(), "Lives", 20, "UsadoAyudas", 1, "GastadoVidas", 1 };
-        object[] all = new object[prefs.Length + more.Length];
-        prefs.CopyTo(all, 0);
-        more.CopyTo(all, prefs.Length);
-        return all;
+        return With(new object[] { "StartText", 1, "Level", level, "currentLevel", level.ToString(), "Lives", 20, "UsadoAyudas", 1, "GastadoVidas", 1 }, more);
     }
 
     static string Score(Session s, params string[] commands)
@@ -83,26 +79,13 @@ public class RuleTests
     {
         object[] chaos = Player(97, "ChaosActivated", 1, "ChaosCinematic", 1, "Level_Chaos", 70, "star", 1, "tw", 1, "currentDiamonds", 9,
             "currentLevel", "40", "STARLevel_Chaos", 2, "TWLevel_Chaos", 5);
-        using (Session s = new Session("Map", With(chaos, "currentLevel_Chaos", "6_star_2")))
-        {
-            s.Do("tap 540 1260", "press Canvas/PopUpLevel/SkipLevel");
-            Assert.Equal("70", PlayerPrefs.GetString("currentLevel_Chaos"));
-            Assert.Equal("40", PlayerPrefs.GetString("currentLevel"));
-        }
-        using (Session s = new Session("Map", With(chaos, "currentLevel_Chaos", "61_tw_5")))
-        {
-            s.Do("tap 540 1260", "press Canvas/PopUpLevel/SkipLevel");
-            Assert.Equal("70", PlayerPrefs.GetString("currentLevel_Chaos"));
-            Assert.Equal("40", PlayerPrefs.GetString("currentLevel"));
-        }
-    }
-
-    static object[] With(object[] prefs, params object[] more)
-    {
-        object[] all = new object[prefs.Length + more.Length];
-        prefs.CopyTo(all, 0);
-        more.CopyTo(all, prefs.Length);
-        return all;
+        foreach (string last in new[] { "6_star_2", "61_tw_5" })
+            using (Session s = new Session("Map", With(chaos, "currentLevel_Chaos", last)))
+            {
+                s.Do("tap 540 1260", "press Canvas/PopUpLevel/SkipLevel");
+                Assert.Equal("70", PlayerPrefs.GetString("currentLevel_Chaos"));
+                Assert.Equal("40", PlayerPrefs.GetString("currentLevel"));
+            }
     }
 
     [Fact]

@@ -46,6 +46,15 @@ public sealed class Session : IDisposable
         return output.ToString().Substring(from);
     }
 
+    /// <summary>Preferences with more added, or changed where a key comes again.</summary>
+    public static object[] With(object[] prefs, params object[] more)
+    {
+        object[] all = new object[prefs.Length + more.Length];
+        prefs.CopyTo(all, 0);
+        more.CopyTo(all, prefs.Length);
+        return all;
+    }
+
     public static GameObject Find(string path)
     {
         return GameHost.Find(path);
