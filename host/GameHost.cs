@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -180,8 +179,7 @@ public class GameHost
         {
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
             target.SendMessage(message, trigger ? (object)own : new Collision2D(own, new ContactPoint2D(at, -normal)), SendMessageOptions.DontRequireReceiver);
-            if (ball)
-                ball.SendMessage(message, trigger ? (object)other : new Collision2D(other, new ContactPoint2D(at, normal)), SendMessageOptions.DontRequireReceiver);
+            ball.SendMessage(message, trigger ? (object)other : new Collision2D(other, new ContactPoint2D(at, normal)), SendMessageOptions.DontRequireReceiver);
         }
         Frames(1);
     }

@@ -31,19 +31,8 @@ static partial class Scenes
         Engine.AddScene("Map_Transition", MapTransition);
         Engine.AddScene("Pieces", Pieces);
         Engine.AddScene("Map", Map);
-        for (int i = 1; i <= 96; i++)
-            AddLevel(i.ToString());
-        for (int i = 1; i <= MapManager.MAXFBLEVEL; i++)
-            AddLevel(MapManager.PREFFB + i);
-        for (int i = 1; i <= MapManager.MAXSTARLEVEL; i++)
-            AddLevel(MapManager.PREFSTAR + i);
-        for (int i = 1; i <= MapManager.MAXTWLEVEL; i++)
-            AddLevel(MapManager.PREFTW + i);
-    }
-
-    static void AddLevel(string name)
-    {
-        Engine.AddScene(name, () => Level(name));
+        foreach (string level in LevelNames())
+            Engine.AddScene(level, () => Level(level));
     }
 
     static void Title()
@@ -61,10 +50,6 @@ static partial class Scenes
         title.ballMat = new Material("Ball");
         title.chaosMat = new Material("BallChaos");
         title.mr = Go("Ball").Mesh(title.ballMat);
-        GameObject background = Go("Background");
-        background.Mesh();
-        SpriteAnimator water = background.Add<SpriteAnimator>();
-        water.sprites = new[] { new Texture("water1"), new Texture("water2"), new Texture("water3") };
         Transform canvas = Canvas().transform;
         title.gradientImages = new[] { Img(canvas, "Gradient") };
         for (int i = 1; i <= 3; i++)

@@ -167,6 +167,9 @@ public class JobTests
         s.Do("wait 1.3", "tap 540 960", "press Canvas/PopUpLevel/SkipLevel");
         Assert.True(Active("Canvas/Shop"));
         Assert.Equal(13, Int("Level"));
+        using Session last = new Session("Map", With(Level12, "Level", 30, "currentLevel", "30", "currentDiamonds", 2));
+        last.Do("tap 540 960", "press Canvas/PopUpLevel/SkipLevel", "wait 1.2");
+        Assert.Equal("Pieces", last.Scene);
     }
 
     [Fact]

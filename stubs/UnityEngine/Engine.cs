@@ -16,7 +16,6 @@ namespace UnityEngine
         {
             public MonoBehaviour Owner;
             public IEnumerator Root;
-            public string Method;
             public readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
             public float WakeAt;
             public int WakeFrame;
@@ -55,11 +54,6 @@ namespace UnityEngine
         public static void AddScene(string name, Action builder)
         {
             scenes[name] = builder;
-        }
-
-        public static bool HasScene(string name)
-        {
-            return scenes.ContainsKey(name);
         }
 
         public static void Reset()
@@ -147,8 +141,7 @@ namespace UnityEngine
             time = frame * FrameLength;
             Input.BeginFrame();
             Physics.Step(FrameLength);
-            MonoBehaviour[] all = Behaviours();
-            foreach (MonoBehaviour mb in all)
+            foreach (MonoBehaviour mb in Behaviours())
                 if (mb.live && !mb.started && !mb.gameObject.destroying)
                 {
                     mb.started = true;
@@ -415,14 +408,14 @@ namespace UnityEngine
 
         // ---- coroutines and invokes
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e, string method = null)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Routine r = new Routine { Owner = owner, Root = e, Method = method };
+            Routine r = new Routine { Owner = owner, Root = e };
             r.Stack.Push(e);
             routines.Add(r);
             Advance(r);
@@ -448,7 +441,7 @@ namespace UnityEngine
                 Report(ex.InnerException);
                 return null;
             }
-            return StartCoroutine(owner, (IEnumerator)e, methodName);
+            return StartCoroutine(owner, (IEnumerator)e);
         }
 
         internal static void StopCoroutines(MonoBehaviour owner, Func<Routine, bool> which)

@@ -22,16 +22,6 @@ namespace UnityEngine
             Engine.StopCoroutines(this, r => r.Root == routine);
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            Engine.StopCoroutines(this, r => r.Method == methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this, r => true);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.Invoke(this, methodName, time);

@@ -128,11 +128,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            return components.Find(c => type.IsInstanceOfType(c) && !c.destroyed);
-        }
-
         public T GetComponentInChildren<T>()
         {
             T mine = GetComponent<T>();
@@ -214,7 +209,6 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
@@ -296,7 +290,6 @@ namespace UnityEngine
             }
         }
 
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 forward
@@ -306,7 +299,6 @@ namespace UnityEngine
         }
 
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public Transform Find(string path)
         {

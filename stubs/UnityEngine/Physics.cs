@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
     }
 
     public class BoxCollider : Collider
@@ -35,11 +34,11 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1, drag;
+        public float drag;
 
         public void AddForce(Vector3 force)
         {
-            velocity += force / mass * Engine.FrameLength;
+            velocity += force * Engine.FrameLength;
         }
 
         public void AddRelativeForce(Vector3 force)
@@ -51,11 +50,10 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1;
 
         public void AddForce(Vector2 force)
         {
-            velocity += force / mass * Engine.FrameLength;
+            velocity += force * Engine.FrameLength;
         }
     }
 
@@ -183,7 +181,7 @@ namespace UnityEngine
                         if (joint != null)
                         {
                             joint.anchor = joint.anchor ?? go.transform.position;
-                            body.velocity += (joint.anchor.Value - go.transform.position) * joint.spring / body.mass * dt;
+                            body.velocity += (joint.anchor.Value - go.transform.position) * joint.spring * dt;
                         }
                         body.velocity *= Mathf.Max(0, 1 - body.drag * dt);
                         go.transform.position += body.velocity * dt;

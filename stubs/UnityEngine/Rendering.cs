@@ -42,7 +42,6 @@ namespace UnityEngine
         public void SetColor(string property, Color value) { colors[property] = value; }
         public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : Color.clear; }
         public void SetFloat(string property, float value) { floats[property] = value; }
-        public float GetFloat(string property) { return floats.TryGetValue(property, out float f) ? f : 0; }
 
         public void Lerp(Material start, Material end, float t)
         {
