@@ -85,10 +85,10 @@ static class Build
         return p;
     }
 
-    public static Camera Camera(string name, Transform parent = null, float x = 0, float y = 0, string tag = "MainCamera")
+    public static Camera Camera(string name, Transform parent = null, string tag = "MainCamera")
     {
-        GameObject go = Go(name, parent, x, y, tag: tag);
-        go.transform.localPosition = new Vector3(x, y, -10);
+        GameObject go = Go(name, parent, tag: tag);
+        go.transform.localPosition = new Vector3(0, 0, -10);
         return go.Add<Camera>();
     }
 
