@@ -141,14 +141,15 @@ namespace UnityEngine
             time = frame * FrameLength;
             Input.BeginFrame();
             Physics.Step(FrameLength);
-            foreach (MonoBehaviour mb in Behaviours())
+            MonoBehaviour[] behaviours = Behaviours();
+            foreach (MonoBehaviour mb in behaviours)
                 if (mb.live && !mb.started && !mb.gameObject.destroying)
                 {
                     mb.started = true;
                     if (Call(mb, "Start", null, out object result) && result is IEnumerator e)
                         StartCoroutine(mb, e);
                 }
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in behaviours)
                 if (mb.live && mb.started && !mb.gameObject.destroying)
                     Call(mb, "Update", null, out _);
             foreach (Routine r in routines.ToArray())
