@@ -171,6 +171,8 @@ public class GameHost
         Collider2D other = target.GetComponent<Collider2D>();
         if (other == null || !other.enabled)
             throw new ArgumentException(path + " has no enabled collider");
+        if (target.layer == 0 && (target.GetComponent<BlockManager>() != null || target.GetComponent<ChangingBlock>() != null))
+            throw new ArgumentException(path + " was hit and is out of play until the blocks are restored");
         Collider2D own = ball.GetComponent<Collider2D>();
         Vector2 at = ball.transform.position;
         Vector2 normal = (at - (Vector2)target.transform.position).normalized;

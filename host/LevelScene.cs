@@ -48,11 +48,11 @@ static partial class Scenes
         level.timeline.gameObject.Add<TimeLineController>();
         Animator hud = Go("HUD", ui).Anim();
         LevelButton buttons = Go("Buttons", ui).Add<LevelButton>();
-        level.livesManager = Lives(ui, hud, level.Shop);
+        level.livesManager = Lives(ui, hud, () => level.shop.ShowWithPause());
         Life life = Go("Heart", level.livesManager.transform).Add<Life>();
         life.animator = life.gameObject.Anim(false);
         life.image = life.gameObject.Add<Image>();
-        DiamondsManager diamonds = Diamonds(ui, level.Shop);
+        DiamondsManager diamonds = Diamonds(ui, () => level.shop.ShowWithPause());
         level.shop = Shop<ShopManager>(ui, "Shop", diamonds, level.livesManager, false, buttons._UnShop, null);
         Btn(level.shop.transform, "Premium", buttons._PurchasePremium);
         level.helpManager = Hints<Ayuda>(ui, "Hints", level.shop, null);

@@ -44,8 +44,8 @@ static partial class Scenes
         GameObject manager = Go("Title", tag: "Manager");
         TitleManager title = manager.Add<TitleManager>();
         GameObject visuals = Go("Visuals");
-        title.ps = new GameObject[5];
-        for (int i = 0; i < 5; i++)
+        title.ps = new GameObject[6];
+        for (int i = 0; i < 6; i++)
             title.ps[i] = Go("Visual" + (i + 1), visuals.transform);
         title.ballMat = new Material("Ball");
         title.chaosMat = new Material("BallChaos");

@@ -141,14 +141,14 @@ public class CountDownDaemon : MonoBehaviour {
 				}
 				// Key is per level and per Chaos mode; the first two long absences move this
 				// counter to 1 and then 2, and later ones give a hint instead.
-				int usadaAyuda = PlayerPrefs.GetInt("ayuda"+c+"_"+PlayerPrefs.GetInt("Level",1),0);
+				int usadaAyuda = PlayerPrefs.GetInt("ayuda"+c+"_"+PlayerPrefs.GetInt("Level"+c,1),0);
 				if(usadaAyuda == 0)
 				{
-					PlayerPrefs.SetInt("ayuda"+c+"_"+PlayerPrefs.GetInt("Level",1),1);
+					PlayerPrefs.SetInt("ayuda"+c+"_"+PlayerPrefs.GetInt("Level"+c,1),1);
 				}
 				else if(usadaAyuda == 1)
 				{
-					PlayerPrefs.SetInt("ayuda"+c+"_"+PlayerPrefs.GetInt("Level",1),2);
+					PlayerPrefs.SetInt("ayuda"+c+"_"+PlayerPrefs.GetInt("Level"+c,1),2);
 				}
 				else
 				{

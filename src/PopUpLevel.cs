@@ -78,6 +78,12 @@ public class PopUpLevel : PopUp
                     awesome.SetActive(false);
                 }
             }
+            else
+            {
+                skiplevel.SetActive(false);
+                get3stars.SetActive(false);
+                awesome.SetActive(false);
+            }
         }
         else
         {

@@ -68,7 +68,7 @@ public class PopUpPause : PopUp {
 		}
 		levelNumber.text = levelString;
 		if (b) {
-			LevelManager.instance.ballManager.playing = false;
+			LevelManager.instance.StopTime ();
 		} else {
 			LevelManager.instance.ballManager.playing = true;
 		}

@@ -27,6 +27,8 @@ public class JobTests
             s.Do("press Canvas/Play", "wait 0.2");
             Assert.Equal("Map", s.Scene);
         }
+        using (new Session("Title", "Level", 97))
+            Assert.True(Active("Visuals/Visual6"));
     }
 
     [Fact]
@@ -150,8 +152,9 @@ public class JobTests
     {
         using Session s = new Session("Map", With(Level12, "currentDiamonds", 5, "Lives", 0, "gameOverTimes", 1,
             "Death_Date", System.DateTime.Now.ToString(), "ScoreLevel11", 1));
-        s.Do("tap 540 960");
+        s.Do("tap 266 960", "press Canvas/PopUpLevel/Close", "tap 540 960");
         Assert.False(Interactable("Canvas/PopUpLevel/Play"));
+        Assert.False(Active("Canvas/PopUpLevel/Get3Stars"));
         s.Do("press Canvas/PopUpLevel/Get20Lives", "wait 1.3");
         Assert.Equal(20, Int("Lives"));
         Assert.True(Interactable("Canvas/PopUpLevel/Play"));
@@ -311,6 +314,7 @@ public class JobTests
         using (Session s = new Session("12", Level12))
         {
             s.Do("drag 540 360 540 600", "hit Blocks/Block", "hit Blocks/DoubleBlock");
+            Assert.Contains("out of play", s.Do("hit Blocks/Block"));
             Assert.False(Active("Canvas/PopUpWin"));
             s.Do("hit Blocks/DoubleBlock");
             Assert.True(Active("Canvas/PopUpWin"));
@@ -359,10 +363,13 @@ public class JobTests
     public void Job18_PauseResumeRetryAndTheShopInALevel()
     {
         using Session s = new Session("12", With(Level12, "currentDiamonds", 4));
-        s.Do("press Canvas/PauseButton");
+        s.Do("press Canvas/PauseButton", "wait 90");
         Assert.False(LevelManager.instance.ballManager.playing);
+        Assert.False(Active("Canvas/PopUpLose"));
         Assert.Equal("12", Text("Canvas/PopUpPause/Level"));
         s.Do("press Canvas/PopUpPause/Continue");
+        Assert.True(LevelManager.instance.ballManager.playing);
+        s.Do("press Canvas/Diamonds", "press Canvas/Shop/Close", "press Canvas/PopUpPause/Continue");
         Assert.True(LevelManager.instance.ballManager.playing);
         s.Do("press Canvas/PauseButton", "press Canvas/PopUpPause/Shop", "press Canvas/Shop/Get1Hint", "wait 1.3");
         Assert.Equal(1, PurchaseManager.Hints);
@@ -464,11 +471,11 @@ public class JobTests
     [Fact]
     public void Job22_ComingBackAfterDaysAway()
     {
-        using Session s = new Session("Title", "Level", 20, "Lives", 3, "Exit_Date", System.DateTime.Now.AddDays(-5).ToString());
+        using Session s = new Session("Title", "Level", 97, "Level_Chaos", 20, "Lives", 3, "Exit_Date", System.DateTime.Now.AddDays(-5).ToString());
         Assert.Equal("YOUR_ONESIGNAL_APP_ID", OneSignal.AppId);
         s.Do("focus on");
         Assert.Equal(3, PurchaseManager.Diamonds);
-        Assert.Equal(1, Int("ayuda_20"));
+        Assert.Equal(1, Int("ayuda_Chaos_20"));
         Assert.Equal(20, Int("Lives"));
         s.Do("focus off");
         Assert.Equal(3, LocalNotifications.Pending.Count);
