@@ -152,7 +152,7 @@ public class Ball : MonoBehaviour {
 			trajectory.SetVertexCount(3);
 			trajectory.SetPosition(0, StartPos);
 			trajectory.SetPosition(1, hit.point);
-			trajectory.SetPosition(2, reflect);
+			trajectory.SetPosition(2, (Vector3)hit.point + reflect);
 		}
 		else
 		{

@@ -348,7 +348,7 @@ public class ColorManager : MonoBehaviour
             }
         }
 
-        else if (camChaos.transform.localPosition.x > l1max && camChaos.transform.localPosition.x < l2min)
+        else if (camChaos.transform.localPosition.x >= l1max && camChaos.transform.localPosition.x < l2min)
         {
             float t = (camChaos.transform.localPosition.x - l1max) / (l2min - l1max);
             Color water = Color.Lerp(l1pnc, l2pnc, t);
@@ -357,7 +357,7 @@ public class ColorManager : MonoBehaviour
                 h.ChangeColor(water);
             }
         }
-        else if (camChaos.transform.localPosition.x > l2min && camChaos.transform.localPosition.x < l2max)
+        else if (camChaos.transform.localPosition.x >= l2min && camChaos.transform.localPosition.x < l2max)
         {
             Color water = l2pnc;
             foreach (CSHighlighterController h in hs)
@@ -366,7 +366,7 @@ public class ColorManager : MonoBehaviour
             }
         }
 
-        else if (camChaos.transform.localPosition.x > l2max && camChaos.transform.localPosition.x < l3min)
+        else if (camChaos.transform.localPosition.x >= l2max && camChaos.transform.localPosition.x < l3min)
         {
             float t = (camChaos.transform.localPosition.x - l2max) / (l3min - l2max);
             Color water = Color.Lerp(l2pnc, chaosl3pnc, t);
@@ -375,7 +375,7 @@ public class ColorManager : MonoBehaviour
                 h.ChangeColor(water);
             }
         }
-        else if (camChaos.transform.localPosition.x > l3min && camChaos.transform.localPosition.x < l3max)
+        else if (camChaos.transform.localPosition.x >= l3min && camChaos.transform.localPosition.x < l3max)
         {
             Color water = chaosl3pnc;
             foreach (CSHighlighterController h in hs)
@@ -383,7 +383,7 @@ public class ColorManager : MonoBehaviour
                 h.ChangeColor(water);
             }
         }
-        else if (camChaos.transform.localPosition.x > l3max && camChaos.transform.localPosition.x < l4min)
+        else if (camChaos.transform.localPosition.x >= l3max && camChaos.transform.localPosition.x < l4min)
         {
             float t = (camChaos.transform.localPosition.x - l3max) / (l4min - l3max);
             Color water = Color.Lerp(chaosl3pnc, l4pnc, t);
@@ -392,7 +392,7 @@ public class ColorManager : MonoBehaviour
                 h.ChangeColor(water);
             }
         }
-        else if (camChaos.transform.localPosition.x > l4min && camChaos.transform.localPosition.x < l4max)
+        else if (camChaos.transform.localPosition.x >= l4min && camChaos.transform.localPosition.x < l4max)
         {
             Color water = l4pnc;
             foreach (CSHighlighterController h in hs)
@@ -400,7 +400,7 @@ public class ColorManager : MonoBehaviour
                 h.ChangeColor(water);
             }
         }
-        else if (camChaos.transform.localPosition.x > l4max && camChaos.transform.localPosition.x < l5min)
+        else if (camChaos.transform.localPosition.x >= l4max && camChaos.transform.localPosition.x < l5min)
         {
             float t = (camChaos.transform.localPosition.x - l4max) / (l5min - l4max);
             Color water = Color.Lerp(l4pnc, l5pnc, t);
@@ -409,7 +409,7 @@ public class ColorManager : MonoBehaviour
                 h.ChangeColor(water);
             }
         }
-        else if (camChaos.transform.localPosition.x > l5min)
+        else if (camChaos.transform.localPosition.x >= l5min)
         {
             Color water = l5pnc;
             foreach (CSHighlighterController h in hs)
@@ -429,7 +429,7 @@ public class ColorManager : MonoBehaviour
             blockMat.SetColor("_SColor", l1psc);
         }
 
-        else if (cam.transform.localPosition.x > l1max && cam.transform.localPosition.x < l2min)
+        else if (cam.transform.localPosition.x >= l1max && cam.transform.localPosition.x < l2min)
         {
             float t = (cam.transform.localPosition.x - l1max) / (l2min - l1max);
             cam.GetComponent<Camera>().backgroundColor = Color.Lerp(l1c, l2c, t);
@@ -438,7 +438,7 @@ public class ColorManager : MonoBehaviour
             blockMat.SetColor("_Color", Color.Lerp(l1pnc, l2pnc, t));
             blockMat.SetColor("_SColor", Color.Lerp(l1psc, l2psc, t));
         }
-        else if (cam.transform.localPosition.x > l2min && cam.transform.localPosition.x < l2max)
+        else if (cam.transform.localPosition.x >= l2min && cam.transform.localPosition.x < l2max)
         {
             cam.backgroundColor = l2c;
             lightbeamMat.color = l2lbc;
@@ -447,7 +447,7 @@ public class ColorManager : MonoBehaviour
             blockMat.SetColor("_SColor", l2psc);
         }
 
-        else if (cam.transform.localPosition.x > l2max && cam.transform.localPosition.x < l3min)
+        else if (cam.transform.localPosition.x >= l2max && cam.transform.localPosition.x < l3min)
         {
             float t = (cam.transform.localPosition.x - l2max) / (l3min - l2max);
             cam.GetComponent<Camera>().backgroundColor = Color.Lerp(l2c, l3c, t);
@@ -456,7 +456,7 @@ public class ColorManager : MonoBehaviour
             blockMat.SetColor("_Color", Color.Lerp(l2pnc, l3pnc, t));
             blockMat.SetColor("_SColor", Color.Lerp(l2psc, l3psc, t));
         }
-        else if (cam.transform.localPosition.x > l3min && cam.transform.localPosition.x < l3max)
+        else if (cam.transform.localPosition.x >= l3min && cam.transform.localPosition.x < l3max)
         {
             cam.backgroundColor = l3c;
             lightbeamMat.color = l3lbc;
@@ -465,7 +465,7 @@ public class ColorManager : MonoBehaviour
             blockMat.SetColor("_SColor", l3psc);
         }
 
-        else if (cam.transform.localPosition.x > l3max && cam.transform.localPosition.x < l4min)
+        else if (cam.transform.localPosition.x >= l3max && cam.transform.localPosition.x < l4min)
         {
             float t = (cam.transform.localPosition.x - l3max) / (l4min - l3max);
             cam.GetComponent<Camera>().backgroundColor = Color.Lerp(l3c, l4c, t);
@@ -474,7 +474,7 @@ public class ColorManager : MonoBehaviour
             blockMat.SetColor("_Color", Color.Lerp(l3pnc, l4pnc, t));
             blockMat.SetColor("_SColor", Color.Lerp(l3psc, l4psc, t));
         }
-        else if (cam.transform.localPosition.x > l4min && cam.transform.localPosition.x < l4max)
+        else if (cam.transform.localPosition.x >= l4min && cam.transform.localPosition.x < l4max)
         {
             cam.backgroundColor = l4c;
             lightbeamMat.color = l4lbc;
@@ -483,7 +483,7 @@ public class ColorManager : MonoBehaviour
             blockMat.SetColor("_SColor", l4psc);
         }
 
-        else if (cam.transform.localPosition.x > l4max && cam.transform.localPosition.x < l5min)
+        else if (cam.transform.localPosition.x >= l4max && cam.transform.localPosition.x < l5min)
         {
             float t = (cam.transform.localPosition.x - l4max) / (l5min - l4max);
             cam.GetComponent<Camera>().backgroundColor = Color.Lerp(l4c, l5c, t);
@@ -492,7 +492,7 @@ public class ColorManager : MonoBehaviour
             blockMat.SetColor("_Color", Color.Lerp(l4pnc, l5pnc, t));
             blockMat.SetColor("_SColor", Color.Lerp(l4psc, l5psc, t));
         }
-        else if (cam.transform.localPosition.x > l5min)
+        else if (cam.transform.localPosition.x >= l5min)
         {
             cam.backgroundColor = l5c;
             lightbeamMat.color = l5lbc;
@@ -567,7 +567,7 @@ public class ColorManager : MonoBehaviour
             }
         }
 
-        else if (cam.transform.localPosition.x > l1max && cam.transform.localPosition.x < l2min)
+        else if (cam.transform.localPosition.x >= l1max && cam.transform.localPosition.x < l2min)
         {
             float t = (cam.transform.localPosition.x - l1max) / (l2min - l1max);
 
@@ -599,7 +599,7 @@ public class ColorManager : MonoBehaviour
                 b.colors = cb;
             }
         }
-        else if (cam.transform.localPosition.x > l2min && cam.transform.localPosition.x < l2max)
+        else if (cam.transform.localPosition.x >= l2min && cam.transform.localPosition.x < l2max)
         {
             foreach (Image g in gradientImages)
             {
@@ -630,7 +630,7 @@ public class ColorManager : MonoBehaviour
             }
         }
 
-        else if (cam.transform.localPosition.x > l2max && cam.transform.localPosition.x < l3min)
+        else if (cam.transform.localPosition.x >= l2max && cam.transform.localPosition.x < l3min)
         {
             float t = (cam.transform.localPosition.x - l2max) / (l3min - l2max);
 
@@ -662,7 +662,7 @@ public class ColorManager : MonoBehaviour
                 b.colors = cb;
             }
         }
-        else if (cam.transform.localPosition.x > l3min && cam.transform.localPosition.x < l3max)
+        else if (cam.transform.localPosition.x >= l3min && cam.transform.localPosition.x < l3max)
         {
             foreach (Image g in gradientImages)
             {
@@ -693,7 +693,7 @@ public class ColorManager : MonoBehaviour
             }
         }
 
-        else if (cam.transform.localPosition.x > l3max && cam.transform.localPosition.x < l4min)
+        else if (cam.transform.localPosition.x >= l3max && cam.transform.localPosition.x < l4min)
         {
             float t = (cam.transform.localPosition.x - l3max) / (l4min - l3max);
 
@@ -725,7 +725,7 @@ public class ColorManager : MonoBehaviour
                 b.colors = cb;
             }
         }
-        else if (cam.transform.localPosition.x > l4min && cam.transform.localPosition.x < l4max)
+        else if (cam.transform.localPosition.x >= l4min && cam.transform.localPosition.x < l4max)
         {
             foreach (Image g in gradientImages)
             {
@@ -756,7 +756,7 @@ public class ColorManager : MonoBehaviour
             }
         }
 
-        else if (cam.transform.localPosition.x > l4max && cam.transform.localPosition.x < l5min)
+        else if (cam.transform.localPosition.x >= l4max && cam.transform.localPosition.x < l5min)
         {
             float t = (cam.transform.localPosition.x - l4max) / (l5min - l4max);
 
@@ -788,7 +788,7 @@ public class ColorManager : MonoBehaviour
                 b.colors = cb;
             }
         }
-        else if (cam.transform.localPosition.x > l5min)
+        else if (cam.transform.localPosition.x >= l5min)
         {
             foreach (Image g in gradientImages)
             {

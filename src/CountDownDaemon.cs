@@ -64,8 +64,8 @@ public class CountDownDaemon : MonoBehaviour {
 	void CountDown(){
 		if (externalText != null) {
 			diff = t1.Subtract(DateTime.Now);
-			// Hours are not shown; 90 seconds displays as "01:30".
-			waitingTime = diff.Minutes.ToString("00")+":"+diff.Seconds.ToString("00");
+			// Hours count as minutes; 90 seconds displays as "01:30".
+			waitingTime = ((int)diff.TotalMinutes).ToString("00")+":"+diff.Seconds.ToString("00");
 			externalText.text = waitingTime;
 		}
 		// Checked once a second; at the end the saved date is cleared and the Manager object gets
@@ -96,7 +96,7 @@ public class CountDownDaemon : MonoBehaviour {
 	public void SetExternalText(Text t){
 		externalText = t;
 		diff = t1.Subtract(DateTime.Now);
-		waitingTime = diff.Minutes.ToString("00")+":"+diff.Seconds.ToString("00");
+		waitingTime = ((int)diff.TotalMinutes).ToString("00")+":"+diff.Seconds.ToString("00");
 		externalText.text = waitingTime;
 	}
 
@@ -114,6 +114,7 @@ public class CountDownDaemon : MonoBehaviour {
 		if(!focusStatus){
 			//Guardamos la hora en la que hemos salido del juego para comprobar
 			PlayerPrefs.SetString("Exit_Date",DateTime.Now.ToString());
+			PlayerPrefs.Save();
 			SetNotifications();
 		}else{
 			// Reminders are only needed while the game is out of focus.

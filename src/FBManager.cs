@@ -43,6 +43,7 @@ public class FBManager : MonoBehaviour {
 		}
 		else{
 			Debug.Log("Facebook login failed");
+			OnPostCompleted(false);
 		}
 	}
 

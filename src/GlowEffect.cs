@@ -10,7 +10,7 @@ public class GlowEffect : MonoBehaviour {
 	public bool enabledbefore = false;
 
 	//loop
-	public static bool up = true;
+	public bool up = true;
 	/// <summary>
 	/// Shared by all instances; Awake of any effect not yet shown clears it.
 	/// </summary>

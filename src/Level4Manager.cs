@@ -26,7 +26,7 @@ public class Level4Manager : LevelManager
         shop.diamonds.GetComponent<Button>().interactable = false;
         if (MapManager.ChaosActive)
         {
-            int random = Random.Range(0, 3);
+            int random = Random.Range(0, 4);
             switch (random)
             {
                 case 0:

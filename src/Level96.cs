@@ -88,7 +88,7 @@ public class Level96 : LevelManager
             palosChaos[11].GetComponent<MeshRenderer>().material.mainTextureOffset = new Vector2(1, palos[0].GetComponent<MeshRenderer>().material.mainTextureOffset.y);
         }
 
-        chaosParticles.SetActive(true);
+        chaosParticles.SetActive(MapManager.ChaosActive);
         livesManager.Initialize();
         lostLives = 0;
 

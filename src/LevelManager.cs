@@ -130,7 +130,7 @@ public class LevelManager : MonoBehaviour
 			levelTime *= 2;
 		}
 		Camera.main.backgroundColor = ColorManager.LevelBackgroundColor(SceneManager.GetActiveScene().name);
-		chaosParticles.SetActive(true);
+		chaosParticles.SetActive(MapManager.ChaosActive);
 		livesManager.Initialize();
 		lostLives = 0;
 		RestoreBlocks();
@@ -254,7 +254,7 @@ public class LevelManager : MonoBehaviour
 		if(SceneManager.GetActiveScene().name == "96")
 		{
 			PlayerPrefs.SetInt ("ChaosActivated", 1);
-			PlayerPrefs.SetInt ("ScoreLevel" + SceneManager.GetActiveScene ().name + chaos, points);
+			PlayerPrefs.SetInt ("ScoreLevel" + SceneManager.GetActiveScene ().name + chaos, Mathf.Max (points, PlayerPrefs.GetInt ("ScoreLevel" + SceneManager.GetActiveScene ().name + chaos, 0)));
 			PlayerPrefs.Save ();
 		}
 		Analytics.CustomEvent("LevelCompleted",

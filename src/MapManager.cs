@@ -276,11 +276,11 @@ public class MapManager : MonoBehaviour
 		if (!Fb)
 		{
 			string name = PREFFB + "1";
-			levels.Find(name).GetComponent<LevelPlatform>().ChangeColor(level > 11, name == currentLevel);
+			levels.Find(name).GetComponent<LevelPlatform>().ChangeColor(level > 11, name == currentLevel && !ChaosActive);
 			
 			if (CanChaos)
 			{
-				levelsChaos.Find(name).GetComponent<LevelPlatform>().ChangeColor(levelChaos > 11, name == currentLevel);
+				levelsChaos.Find(name).GetComponent<LevelPlatform>().ChangeColor(levelChaos > 11, name == currentLevelChaos && ChaosActive);
 			}
 		}
 		
@@ -302,7 +302,7 @@ public class MapManager : MonoBehaviour
 			
 			if (CanChaos)
 			{
-				levelsChaos.Find(name).GetComponent<LevelPlatform>().ChangeColor(levelChaos > 6, name == currentLevel && ChaosActive);
+				levelsChaos.Find(name).GetComponent<LevelPlatform>().ChangeColor(levelChaos > 6, name == currentLevelChaos && ChaosActive);
 			}
 		}
 
@@ -660,6 +660,7 @@ public class MapManager : MonoBehaviour
 	public void SaveNextLevel(string levelSelected)
 	{
 		string name = string.Empty;
+		special = true;
 
 		if (ChaosActive)
 		{

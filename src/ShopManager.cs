@@ -244,7 +244,9 @@ public class ShopManager : PopUp
                 LevelManager.instance.popupPause.InstantShow(true);
             }
         }
+        bool withPause = showedWithPause;
         Show(true);
+        showedWithPause = withPause;
     }
 
     public void _Get10Diamonds()

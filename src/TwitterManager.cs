@@ -60,6 +60,7 @@ public class TwitterManager : MonoBehaviour {
 		}
 		else{
 			Debug.Log(result.data);
+			OnPostCompleted(false);
 		}
 	}
 

@@ -170,6 +170,9 @@ public class JobTests
         s.Do("wait 1.3", "tap 540 960", "press Canvas/PopUpLevel/SkipLevel");
         Assert.True(Active("Canvas/Shop"));
         Assert.Equal(13, Int("Level"));
+        using Session bonus = new Session("Map", With(Level12, "Level", 11, "currentLevel", "11", "fb", 1, "currentDiamonds", 4));
+        bonus.Do("tap 540 960", "press Canvas/PopUpLevel/SkipLevel", "wait 1.1", "tap 266 1260", "press Canvas/PopUpLevel/SkipLevel");
+        Assert.Equal("11_fb_2", PlayerPrefs.GetString("currentLevel"));
         using Session last = new Session("Map", With(Level12, "Level", 30, "currentLevel", "30", "currentDiamonds", 2));
         last.Do("tap 540 960", "press Canvas/PopUpLevel/SkipLevel", "wait 1.2");
         Assert.Equal("Pieces", last.Scene);
@@ -306,6 +309,13 @@ public class JobTests
         Assert.Equal(2, ball.trajectory.positionCount);
         Assert.True(ball.rigidBody.velocity.y > 0);
         Assert.Equal(19, Int("Lives"));
+        using Session rebound = new Session("12", Level12);
+        Get<BallManager>("Manager").ballPrefab.GetComponent<Ball>().hasRebounderRay = true;
+        rebound.Do("drag 540 360 340 1360");
+        ball = Object.FindObjectOfType<Ball>();
+        Assert.Equal(3, ball.trajectory.positionCount);
+        Vector3 bounce = ball.trajectory.GetPosition(2) - ball.trajectory.GetPosition(1);
+        Assert.Equal((ball.EndPos - ball.StartPos).magnitude, bounce.magnitude, 3);
     }
 
     [Fact]
