@@ -221,14 +221,14 @@ static partial class Scenes
                     Shape<ChangingBlock>(changing, "Square"),
                     Shape<DoubleCB>(changing, "Double"),
                     Shape<OneSideCB>(changing, "OneSide", true, true),
-                    Shape<ThoughCB>(changing, "Through", true),
+                    Shape<ThroughCB>(changing, "Through", true),
                     Shape<UnbreakableCB>(changing, "Unbreakable"),
                 };
                 break;
             case 6:
                 GameObject moving = Go("Moving", blocks, 2, 4, tag: "Moviendo");
                 moving.Anim();
-                moving.Add<MapManager4>().hijo = Block<BlockManager>(moving.transform, "Block", 0, 0, impact, impactChaos).gameObject;
+                moving.Add<MovingBlock>().hijo = Block<BlockManager>(moving.transform, "Block", 0, 0, impact, impactChaos).gameObject;
                 break;
         }
     }
@@ -243,7 +243,7 @@ static partial class Scenes
             twice.anim = shape.gameObject.Anim();
         else if (shape is OneSideCB oneSide)
             oneSide.anim = shape.gameObject.Anim();
-        else if (shape is ThoughCB through)
+        else if (shape is ThroughCB through)
         {
             through.col = shape.GetComponent<Collider2D>();
             through.anim = shape.gameObject.Anim();

@@ -224,7 +224,7 @@ public class LevelManager : MonoBehaviour
 				if (child.gameObject.tag != "Moviendo")
 					child.gameObject.SendMessage ("RestoreBlock");
 				else 
-					child.gameObject.GetComponent<MapManager4> ().hijo.SendMessage ("RestoreBlock");
+					child.gameObject.GetComponent<MovingBlock> ().hijo.SendMessage ("RestoreBlock");
 
 			} 
 		}

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MapManager4 : MonoBehaviour
+public class MovingBlock : MonoBehaviour
 {
     public GameObject hijo;
 }

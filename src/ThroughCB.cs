@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ThoughCB : ChangingBlock {
+public class ThroughCB : ChangingBlock {
 	public Collider2D col;
 	public Animator anim;
 
