@@ -39,7 +39,7 @@ public class Ball : MonoBehaviour {
                     Direction = EndPos - StartPos;
                     Direction = Direction.normalized;
                     PrintAngleAndPosition();
-                    rigidBody.AddForce(Direction * 700f);
+                    rigidBody.AddForce(Direction * BallManager.FORCE);
                     LevelManager.instance.LoseLife(false);
                 }
                 else

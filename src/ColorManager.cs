@@ -106,22 +106,22 @@ public class ColorManager : MonoBehaviour
             return starc;
         }
         int current = int.Parse(currentLevel);
-        if (current <= 30)
+        if (current <= MapManager.MAXLEVEL1)
         {
             return l1c;
         }
 
-        if (current > 30 && current <= 50)
+        if (current > MapManager.MAXLEVEL1 && current <= MapManager.MAXLEVEL2)
         {
             return l2c;
         }
 
-        if (current > 50 && current <= 65)
+        if (current > MapManager.MAXLEVEL2 && current <= MapManager.MAXLEVEL3)
         {
             return l3c;
         }
 
-        if (current > 65 && current <= 75)
+        if (current > MapManager.MAXLEVEL3 && current <= MapManager.MAXLEVEL4)
         {
             return l4c;
         }
@@ -147,22 +147,22 @@ public class ColorManager : MonoBehaviour
             return starg;
         }
         int current = int.Parse(currentLevel);
-        if (current <= 30)
+        if (current <= MapManager.MAXLEVEL1)
         {
             return l1g;
         }
 
-        if (current > 30 && current <= 50)
+        if (current > MapManager.MAXLEVEL1 && current <= MapManager.MAXLEVEL2)
         {
             return l2g;
         }
 
-        if (current > 50 && current <= 65)
+        if (current > MapManager.MAXLEVEL2 && current <= MapManager.MAXLEVEL3)
         {
             return l3g;
         }
 
-        if (current > 65 && current <= 75)
+        if (current > MapManager.MAXLEVEL3 && current <= MapManager.MAXLEVEL4)
         {
             return l4g;
         }
@@ -188,22 +188,22 @@ public class ColorManager : MonoBehaviour
             return start;
         }
         int current = int.Parse(currentLevel);
-        if (current <= 30)
+        if (current <= MapManager.MAXLEVEL1)
         {
             return l1t;
         }
 
-        if (current > 30 && current <= 50)
+        if (current > MapManager.MAXLEVEL1 && current <= MapManager.MAXLEVEL2)
         {
             return l2t;
         }
 
-        if (current > 50 && current <= 65)
+        if (current > MapManager.MAXLEVEL2 && current <= MapManager.MAXLEVEL3)
         {
             return l3t;
         }
 
-        if (current > 65 && current <= 75)
+        if (current > MapManager.MAXLEVEL3 && current <= MapManager.MAXLEVEL4)
         {
             return l4t;
         }
@@ -214,35 +214,35 @@ public class ColorManager : MonoBehaviour
     {
         Color[] tbcs = new Color[3];
         int normal = PlayerPrefs.GetInt("Level", 1);
-        if (normal <= 30)
+        if (normal <= MapManager.MAXLEVEL1)
         {
             tbcs[0] = l1phc;
             tbcs[1] = l1pnc;
             tbcs[2] = l1psc;
         }
 
-        if (normal > 30 && normal <= 50)
+        if (normal > MapManager.MAXLEVEL1 && normal <= MapManager.MAXLEVEL2)
         {
             tbcs[0] = l2phc;
             tbcs[1] = l2pnc;
             tbcs[2] = l2psc;
         }
 
-        if (normal > 50 && normal <= 65)
+        if (normal > MapManager.MAXLEVEL2 && normal <= MapManager.MAXLEVEL3)
         {
             tbcs[0] = l3phc;
             tbcs[1] = l3pnc;
             tbcs[2] = l3psc;
         }
 
-        if (normal > 65 && normal <= 75)
+        if (normal > MapManager.MAXLEVEL3 && normal <= MapManager.MAXLEVEL4)
         {
             tbcs[0] = l4phc;
             tbcs[1] = l4pnc;
             tbcs[2] = l4psc;
         }
 
-        if (normal > 75)
+        if (normal > MapManager.MAXLEVEL4)
         {
             tbcs[0] = l5phc;
             tbcs[1] = l5pnc;
@@ -259,22 +259,22 @@ public class ColorManager : MonoBehaviour
     public static Color ChaosBorderColor()
     {
         int chaos = PlayerPrefs.GetInt("Level_Chaos", 1);
-        if (chaos <= 30)
+        if (chaos <= MapManager.MAXLEVEL1)
         {
             return l1t;
         }
 
-        if (chaos > 30 && chaos <= 50)
+        if (chaos > MapManager.MAXLEVEL1 && chaos <= MapManager.MAXLEVEL2)
         {
             return l2t;
         }
 
-        if (chaos > 50 && chaos <= 65)
+        if (chaos > MapManager.MAXLEVEL2 && chaos <= MapManager.MAXLEVEL3)
         {
             return l3t;
         }
 
-        if (chaos > 65 && chaos <= 75)
+        if (chaos > MapManager.MAXLEVEL3 && chaos <= MapManager.MAXLEVEL4)
         {
             return l4t;
         }
@@ -285,22 +285,22 @@ public class ColorManager : MonoBehaviour
     public static Color NormalTitleTextColor()
     {
         int normal = PlayerPrefs.GetInt("Level", 1);
-        if (normal <= 30)
+        if (normal <= MapManager.MAXLEVEL1)
         {
             return l1t;
         }
 
-        if (normal > 30 && normal <= 50)
+        if (normal > MapManager.MAXLEVEL1 && normal <= MapManager.MAXLEVEL2)
         {
             return l2t;
         }
 
-        if (normal > 50 && normal <= 65)
+        if (normal > MapManager.MAXLEVEL2 && normal <= MapManager.MAXLEVEL3)
         {
             return l3t;
         }
 
-        if (normal > 65 && normal <= 75)
+        if (normal > MapManager.MAXLEVEL3 && normal <= MapManager.MAXLEVEL4)
         {
             return l4t;
         }
@@ -315,22 +315,22 @@ public class ColorManager : MonoBehaviour
             return chaosg;
         }
         int normal = PlayerPrefs.GetInt("Level", 1);
-        if (normal <= 30)
+        if (normal <= MapManager.MAXLEVEL1)
         {
             return l1g;
         }
 
-        if (normal > 30 && normal <= 50)
+        if (normal > MapManager.MAXLEVEL1 && normal <= MapManager.MAXLEVEL2)
         {
             return l2g;
         }
 
-        if (normal > 50 && normal <= 65)
+        if (normal > MapManager.MAXLEVEL2 && normal <= MapManager.MAXLEVEL3)
         {
             return l3g;
         }
 
-        if (normal > 65 && normal <= 75)
+        if (normal > MapManager.MAXLEVEL3 && normal <= MapManager.MAXLEVEL4)
         {
             return l4g;
         }

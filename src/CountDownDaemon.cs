@@ -161,7 +161,7 @@ public class CountDownDaemon : MonoBehaviour {
 			if((DateTime.Now-t2).Days >= 1)
 			{
 				// A day or more away refills lives to 20.
-				PlayerPrefs.SetInt("Lives",20);
+				PlayerPrefs.SetInt("Lives",LivesManager.MAXLIVES);
 				PlayerPrefs.Save();
 			}
 		}

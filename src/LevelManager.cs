@@ -297,7 +297,7 @@ public class LevelManager : MonoBehaviour
 		{
 			string value = levelSelected.Replace ("11_fb_", string.Empty);
 			int firstPlay = int.Parse (value);
-			if( firstPlay < 5){
+			if( firstPlay < MapManager.MAXFBLEVEL){
 				PlayerPrefs.SetInt("FBLevel" + chaos ,firstPlay+1);
 				PlayerPrefs.SetString("currentLevel" + chaos ,"11_fb_" + (firstPlay+1));
 			}else{
@@ -308,7 +308,7 @@ public class LevelManager : MonoBehaviour
 		{
 			string value = levelSelected.Replace ("6_star_", string.Empty);
 			int firstPlay = int.Parse (value);
-			if( firstPlay < 2){
+			if( firstPlay < MapManager.MAXSTARLEVEL){
 				PlayerPrefs.SetInt("STARLevel" + chaos ,firstPlay+1);
 				PlayerPrefs.SetString("currentLevel" + chaos ,"6_star_" + (firstPlay+1));
 			}else{
@@ -319,7 +319,7 @@ public class LevelManager : MonoBehaviour
 		{
 			string value = levelSelected.Replace ("61_tw_", string.Empty);
 			int firstPlay = int.Parse (value);
-			if( firstPlay < 5){
+			if( firstPlay < MapManager.MAXTWLEVEL){
 				PlayerPrefs.SetInt("TWLevel" + chaos ,firstPlay+1);
 				PlayerPrefs.SetString("currentLevel" + chaos ,"61_tw_" + (firstPlay+1));
 			}else{
@@ -329,24 +329,24 @@ public class LevelManager : MonoBehaviour
 		{
 			if(int.Parse(levelSelected) >= PlayerPrefs.GetInt("Level" + chaos, 1) )
 			{
-				if(levelSelected == 30.ToString())
+				if(levelSelected == MapManager.MAXLEVEL1.ToString())
 				{
 					PieceManager.currentPiece = 0;
 					showPieceAnimation = true;
-				}else if(levelSelected == 50.ToString())
+				}else if(levelSelected == MapManager.MAXLEVEL2.ToString())
 				{
 					PieceManager.currentPiece = 1;
 					showPieceAnimation = true;
 				}
-				if(levelSelected == 65.ToString())
+				if(levelSelected == MapManager.MAXLEVEL3.ToString())
 				{
 					PieceManager.currentPiece = 2;
 					showPieceAnimation = true;
-				}else if(levelSelected == 75.ToString())
+				}else if(levelSelected == MapManager.MAXLEVEL4.ToString())
 				{
 					PieceManager.currentPiece = 3;
 					showPieceAnimation = true;
-				}else if(levelSelected == 95.ToString())
+				}else if(levelSelected == MapManager.MAXLEVEL5.ToString())
 				{
 					PieceManager.currentPiece = 4;
 					showPieceAnimation = true;

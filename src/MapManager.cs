@@ -194,7 +194,7 @@ public class MapManager : MonoBehaviour
 	{
 		get
 		{
-			return PlayerPrefs.GetInt("Level", 1) >= 97;
+			return PlayerPrefs.GetInt("Level", 1) >= MAXLEVEL;
 		}
 	}
 
@@ -588,7 +588,7 @@ public class MapManager : MonoBehaviour
 	public void _BuyLives()
 	{
 		SoundManager.instance.PlaySound(1);
-		if (livesManager.currentLives < 20)
+		if (livesManager.currentLives < LivesManager.MAXLIVES)
 		{
 			if (diamondsManager.currentDiamonds > 0)
 			{
@@ -621,7 +621,7 @@ public class MapManager : MonoBehaviour
 		yield return new WaitForSeconds(1.2f);
 		livesManager.GetComponent<Animator>().enabled = true;
 		livesManager.GetComponent<Animator>().Play("punchDiamond", 0, 0);
-		livesManager.AddLives(20);
+		livesManager.AddLives(LivesManager.MAXLIVES);
 		CountDownDaemon.instance.CancelCountDown();
 		RefreshPopUps();
 		livesManager.anim.enabled = false;
@@ -1013,7 +1013,7 @@ public class MapManager : MonoBehaviour
 	{
 		if (livesManager.currentLives <= 0)
 		{
-			PlayerPrefs.SetInt("Lives", 20);
+			PlayerPrefs.SetInt("Lives", LivesManager.MAXLIVES);
 			PlayerPrefs.Save();
 		}
 		EnablePopUpButton();

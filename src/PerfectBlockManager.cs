@@ -6,7 +6,7 @@ public class PerfectBlockManager : BlockManager {
 	{
 
         other.rigidbody.velocity = Vector2.zero;
-        other.rigidbody.AddForce(other.contacts[0].normal.normalized * -1 * 700);
+        other.rigidbody.AddForce(other.contacts[0].normal.normalized * -1 * BallManager.FORCE);
         
     }
 }

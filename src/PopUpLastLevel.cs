@@ -17,42 +17,42 @@ public class PopUpLastLevel : PopUp
     {
         int st = 0;
 
-        for(int i = 1; i <= 95; i++)
+        for(int i = 1; i <= MapManager.MAXLEVEL5; i++)
         {
             st += PlayerPrefs.GetInt("ScoreLevel" + i, 0);
         }
 
-        for (int i = 1; i <= 2; i++)
+        for (int i = 1; i <= MapManager.MAXSTARLEVEL; i++)
         {
             st += PlayerPrefs.GetInt("ScoreLevel6_star_" + i, 0);
         }
 
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= MapManager.MAXFBLEVEL; i++)
         {
             st += PlayerPrefs.GetInt("ScoreLevel11_fb_" + i, 0);
         }
 
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= MapManager.MAXTWLEVEL; i++)
         {
             st += PlayerPrefs.GetInt("ScoreLevel61_tw_" + i, 0);
         }
 
-        for (int i = 1; i <= 95; i++)
+        for (int i = 1; i <= MapManager.MAXLEVEL5; i++)
         {
             st += PlayerPrefs.GetInt("ScoreLevel" + i + "_Chaos", 0);
         }
 
-        for (int i = 1; i <= 2; i++)
+        for (int i = 1; i <= MapManager.MAXSTARLEVEL; i++)
         {
             st += PlayerPrefs.GetInt("ScoreLevel6_star_" + i + "_Chaos", 0);
         }
 
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= MapManager.MAXFBLEVEL; i++)
         {
             st += PlayerPrefs.GetInt("ScoreLevel11_fb_" + i + "_Chaos", 0);
         }
 
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= MapManager.MAXTWLEVEL; i++)
         {
             st += PlayerPrefs.GetInt("ScoreLevel61_tw_" + i + "_Chaos", 0);
         }

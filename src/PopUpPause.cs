@@ -14,28 +14,28 @@ public class PopUpPause : PopUp {
 
 	override public void Start(){
 		currentStars = 0;
-		for (int i = 1; i <= 95; i++) {
+		for (int i = 1; i <= MapManager.MAXLEVEL5; i++) {
 			currentStars += PlayerPrefs.GetInt("ScoreLevel" + i, 0);
 		}
-		for (int i = 1; i <= 2; i++) {
+		for (int i = 1; i <= MapManager.MAXSTARLEVEL; i++) {
 			currentStars += PlayerPrefs.GetInt("ScoreLevel6_star_" + i, 0);
 		}
-		for (int i = 1; i <= 5; i++) {
+		for (int i = 1; i <= MapManager.MAXFBLEVEL; i++) {
 			currentStars += PlayerPrefs.GetInt("ScoreLevel11_fb_" + i, 0);
 		}
-		for (int i = 1; i <= 5; i++) {
+		for (int i = 1; i <= MapManager.MAXTWLEVEL; i++) {
 			currentStars += PlayerPrefs.GetInt("ScoreLevel61_tw_" + i, 0);
 		}
-		for (int i = 1; i <= 95; i++) {
+		for (int i = 1; i <= MapManager.MAXLEVEL5; i++) {
 			currentStars += PlayerPrefs.GetInt("ScoreLevel" + i + "_Chaos", 0);
 		}
-		for (int i = 1; i <= 2; i++) {
+		for (int i = 1; i <= MapManager.MAXSTARLEVEL; i++) {
 			currentStars += PlayerPrefs.GetInt("ScoreLevel6_star_" + i + "_Chaos", 0);
 		}
-		for (int i = 1; i <= 5; i++) {
+		for (int i = 1; i <= MapManager.MAXFBLEVEL; i++) {
 			currentStars += PlayerPrefs.GetInt("ScoreLevel11_fb_" + i + "_Chaos", 0);
 		}
-		for (int i = 1; i <= 5; i++) {
+		for (int i = 1; i <= MapManager.MAXTWLEVEL; i++) {
 			currentStars += PlayerPrefs.GetInt("ScoreLevel61_tw_" + i + "_Chaos", 0);
 		}
 		estrellas.text = currentStars + " / " + (MapManager.CanChaos ? totalStars : totalStars / 2);

@@ -36,13 +36,13 @@ public class TitleManager : MonoBehaviour
             int lvlActual = PlayerPrefs.GetInt("Level", 1);
             // Saved level picks the title visual, e.g. level 42 gives 1 and level 80 gives 4;
             // chaos always uses 5.
-            if (lvlActual <= 30)
+            if (lvlActual <= MapManager.MAXLEVEL1)
                 total = 0;
-            else if (lvlActual <= 50)
+            else if (lvlActual <= MapManager.MAXLEVEL2)
                 total = 1;
-            else if (lvlActual <= 65)
+            else if (lvlActual <= MapManager.MAXLEVEL3)
                 total = 2;
-            else if (lvlActual <= 75)
+            else if (lvlActual <= MapManager.MAXLEVEL4)
                 total = 3;
             else
                 total = 4;
