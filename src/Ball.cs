@@ -113,7 +113,7 @@ public class Ball : MonoBehaviour {
 			BlockManager blockManager = c.GetComponent<BlockManager>();
 			if (blockManager != null)
 			{
-				GameObject instance = Instantiate(blockManager.impactParticlesPrefab, transform.position, Quaternion.identity) as GameObject;
+				Instantiate(blockManager.impactParticlesPrefab, transform.position, Quaternion.identity);
 				iTweenEvent.GetEvent(Camera.main.gameObject, "Shake").Play();
 			}
 			Destroy(this.gameObject);

@@ -432,7 +432,7 @@ public class ColorManager : MonoBehaviour
         else if (cam.transform.localPosition.x >= l1max && cam.transform.localPosition.x < l2min)
         {
             float t = (cam.transform.localPosition.x - l1max) / (l2min - l1max);
-            cam.GetComponent<Camera>().backgroundColor = Color.Lerp(l1c, l2c, t);
+            cam.backgroundColor = Color.Lerp(l1c, l2c, t);
             lightbeamMat.color = Color.Lerp(l1lbc, l2lbc, t);
             blockMat.SetColor("_HColor", Color.Lerp(l1phc, l2phc, t));
             blockMat.SetColor("_Color", Color.Lerp(l1pnc, l2pnc, t));
@@ -450,7 +450,7 @@ public class ColorManager : MonoBehaviour
         else if (cam.transform.localPosition.x >= l2max && cam.transform.localPosition.x < l3min)
         {
             float t = (cam.transform.localPosition.x - l2max) / (l3min - l2max);
-            cam.GetComponent<Camera>().backgroundColor = Color.Lerp(l2c, l3c, t);
+            cam.backgroundColor = Color.Lerp(l2c, l3c, t);
             lightbeamMat.color = Color.Lerp(l2lbc, l3lbc, t);
             blockMat.SetColor("_HColor", Color.Lerp(l2phc, l3phc, t));
             blockMat.SetColor("_Color", Color.Lerp(l2pnc, l3pnc, t));
@@ -468,7 +468,7 @@ public class ColorManager : MonoBehaviour
         else if (cam.transform.localPosition.x >= l3max && cam.transform.localPosition.x < l4min)
         {
             float t = (cam.transform.localPosition.x - l3max) / (l4min - l3max);
-            cam.GetComponent<Camera>().backgroundColor = Color.Lerp(l3c, l4c, t);
+            cam.backgroundColor = Color.Lerp(l3c, l4c, t);
             lightbeamMat.color = Color.Lerp(l3lbc, l4lbc, t);
             blockMat.SetColor("_HColor", Color.Lerp(l3phc, l4phc, t));
             blockMat.SetColor("_Color", Color.Lerp(l3pnc, l4pnc, t));
@@ -486,7 +486,7 @@ public class ColorManager : MonoBehaviour
         else if (cam.transform.localPosition.x >= l4max && cam.transform.localPosition.x < l5min)
         {
             float t = (cam.transform.localPosition.x - l4max) / (l5min - l4max);
-            cam.GetComponent<Camera>().backgroundColor = Color.Lerp(l4c, l5c, t);
+            cam.backgroundColor = Color.Lerp(l4c, l5c, t);
             lightbeamMat.color = Color.Lerp(l4lbc, l5lbc, t);
             blockMat.SetColor("_HColor", Color.Lerp(l4phc, l5phc, t));
             blockMat.SetColor("_Color", Color.Lerp(l4pnc, l5pnc, t));

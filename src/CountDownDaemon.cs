@@ -13,7 +13,7 @@ public class CountDownDaemon : MonoBehaviour {
 	/// </summary>
 	private int penaltySeconds = 30;
 
-	[System.NonSerialized]
+	[NonSerialized]
 	public int gameOverTimes;
 
 	private Text externalText;
@@ -21,7 +21,7 @@ public class CountDownDaemon : MonoBehaviour {
 	private string waitingTime=string.Empty;
 
 	DateTime t1;
-	System.TimeSpan diff;
+	TimeSpan diff;
 
 	public static CountDownDaemon instance;
 

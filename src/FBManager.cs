@@ -7,7 +7,7 @@ using System;
 public class FBManager : MonoBehaviour {
 
 	public static FBManager instance;
-	public static System.Action<bool> OnPostCompleted = delegate(bool a) {};
+	public static Action<bool> OnPostCompleted = delegate(bool a) {};
 
 	void Awake(){
 		if(instance == null){

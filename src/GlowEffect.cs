@@ -4,8 +4,8 @@ using System.Collections;
 
 public class GlowEffect : MonoBehaviour {
 
-	public UnityEngine.UI.Image image;
-	public UnityEngine.UI.Image glow;
+	public Image image;
+	public Image glow;
 	Material mat;
 	public bool enabledbefore = false;
 

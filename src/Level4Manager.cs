@@ -108,7 +108,7 @@ public class Level4Manager : LevelManager
         Camera.main.backgroundColor = ColorManager.LevelBackgroundColor(SceneManager.GetActiveScene().name);
         ayuda.ayudas.gameObject.SetActive(true);
         ayuda.imageAyudas.gameObject.SetActive(true);
-        shop.diamonds.GetComponent<Button>().interactable = true; ;
+        shop.diamonds.GetComponent<Button>().interactable = true;
 
         
         livesManager.Initialize();

@@ -59,7 +59,7 @@ public class Level96 : LevelManager
         if(!MapManager.ChaosActive)
         {
             levelTime = levelTime * 2;
-            Camera.main.backgroundColor = ColorManager.LevelBackgroundColor(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Camera.main.backgroundColor = ColorManager.LevelBackgroundColor(SceneManager.GetActiveScene().name);
 
             metatron.SetActive(true);
             metratronChaos.SetActive(false);

@@ -65,13 +65,13 @@ public class LevelManager : MonoBehaviour
 
 	public BallManager ballManager;
 
-	public System.Action OnAnimationBegin = delegate { };
+	public Action OnAnimationBegin = delegate { };
 
-	public System.Action OnAnimationEnd = delegate { };
+	public Action OnAnimationEnd = delegate { };
 
-	public System.Action OnGiveLiveAnimationBegin = delegate { };
+	public Action OnGiveLiveAnimationBegin = delegate { };
 
-	public System.Action OnGiveLiveAnimationEnd = delegate { };
+	public Action OnGiveLiveAnimationEnd = delegate { };
 
 	public GameObject chaosParticles;
 
@@ -244,8 +244,7 @@ public class LevelManager : MonoBehaviour
 
 		string chaos;
 
-		var sceneName = SceneManager.GetActiveScene();
-		SaveNextLevel (sceneName.name);
+		SaveNextLevel (SceneManager.GetActiveScene().name);
 		PlayerPrefs.Save ();
 		chaos = string.Empty;
 		if (MapManager.ChaosActive) {
@@ -695,9 +694,9 @@ public class LevelManager : MonoBehaviour
 		yield return new WaitForSeconds(0.1333336f);
 		if(scene == "Map" && showPieceAnimation)
 		{
-			UnityEngine.SceneManagement.SceneManager.LoadScene("Pieces");
+			SceneManager.LoadScene("Pieces");
 		}else{
-			UnityEngine.SceneManagement.SceneManager.LoadScene (scene);
+			SceneManager.LoadScene (scene);
 		}
 	}
 

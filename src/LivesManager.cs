@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using System.Timers;
-
 public class LivesManager : MonoBehaviour
 {
 	public const int MAXLIVES = 20;
@@ -10,7 +8,7 @@ public class LivesManager : MonoBehaviour
 	public int currentLives;
 
 	//Estos son los elementos UI que reflejan cuantas vidas nos quedan
-	public UnityEngine.UI.Text vidas;
+	public Text vidas;
 	public Image vidaImage;
 
 	public Animator anim;

@@ -79,10 +79,10 @@ public class MapManager : MonoBehaviour
 	bool showPieceAnimation;
 
 
-	public System.Action OnAnimationBegin = ()=>{};
-	public System.Action OnAnimationEnd = ()=>{};
-	public System.Action OnGiveLiveAnimationBegin = ()=>{};
-	public System.Action OnGiveLiveAnimationEnd = ()=>{};
+	public Action OnAnimationBegin = ()=>{};
+	public Action OnAnimationEnd = ()=>{};
+	public Action OnGiveLiveAnimationBegin = ()=>{};
+	public Action OnGiveLiveAnimationEnd = ()=>{};
 
 	Vector3 point;
 	bool special = true;

@@ -13,7 +13,7 @@ public class ParticleColorPicker : MonoBehaviour {
 		Color c = ColorManager.bc;
 		for (int i=0; i < m_Particles.Length; i++)
 		{
-		    m_Particles[i].startColor = (Color32)new Color(c.r, c.g, c.b, m_Particles[i].startColor.a / 255f);
+		    m_Particles[i].startColor = new Color(c.r, c.g, c.b, m_Particles[i].startColor.a / 255f);
 		}
 		ps.SetParticles(m_Particles, ps.particleCount);
 	}

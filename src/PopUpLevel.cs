@@ -53,7 +53,7 @@ public class PopUpLevel : PopUp
             }
             else
             {
-                getDiamond.SetActive(MapManager.instance.diaRandom || false);
+                getDiamond.SetActive(MapManager.instance.diaRandom);
                 get20.GetComponentInChildren<Button>().interactable = true;
                 get20.SetActive(PlayerPrefs.GetInt("GastadoVidas", 0) == 1);
             }

@@ -91,7 +91,7 @@ public class PopUpWin : PopUp {
 
 	public void Refresh(){
 		if (PlayerPrefs.GetInt ("GastadoVidas",0) == 1 || PlayerPrefs.GetInt ("UsadoAyudas",0) == 1) {
-			adButton.SetActive (LevelManager.instance.Diamonds == 0 || UnityEngine.Random.Range(0,100) < 30);
+			adButton.SetActive (LevelManager.instance.Diamonds == 0 || Random.Range(0,100) < 30);
 			firstSocial.SetActive (!MapManager.Fb && !MapManager.Tw);
 			socialButtons.SetActive (true);
 		} else {

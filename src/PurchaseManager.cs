@@ -6,7 +6,7 @@ public class PurchaseManager : MonoBehaviour
 {
     static public System.Action<bool, string> OnPurchased = delegate { };
     static public System.Action<bool> OnRestored = delegate { };
-    private PurchaseManager.State state;
+    private State state;
     static private System.Action<bool, string> _onPurchased;
     static private System.Action<bool> _onRestored;
     static private string currentPurchase = PREMIUM;

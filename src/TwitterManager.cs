@@ -8,7 +8,7 @@ using System;
 public class TwitterManager : MonoBehaviour {
 
 	public static TwitterManager instance;
-	public static System.Action<bool> OnPostCompleted = delegate(bool a) {};
+	public static Action<bool> OnPostCompleted = delegate(bool a) {};
 
 	private static Action<bool> aff;
 
