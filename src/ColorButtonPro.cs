@@ -10,19 +10,19 @@ public class ColorButtonPro : MonoBehaviour {
 
         Button btn = GetComponent<Button>();
 
-        Color color = ColorManager.LevelTextColor(SceneManager.GetActiveScene().name);
-        Color color2 = ColorManager.LevelTextColor(SceneManager.GetActiveScene().name);
-        color.a = (180.0f / 255.0f);
+        Color disabled = ColorManager.LevelTextColor(SceneManager.GetActiveScene().name);
+        Color buttonColor = ColorManager.LevelTextColor(SceneManager.GetActiveScene().name);
+        disabled.a = (180.0f / 255.0f);
 
         ColorBlock colorBlock = btn.colors;  
 
      
 
 
-       colorBlock.normalColor = color2;
-       colorBlock.highlightedColor = color2;
-       colorBlock.disabledColor = color;
-       colorBlock.pressedColor = color;
+       colorBlock.normalColor = buttonColor;
+       colorBlock.highlightedColor = buttonColor;
+       colorBlock.disabledColor = disabled;
+       colorBlock.pressedColor = disabled;
 
        btn.colors = colorBlock;
 	}

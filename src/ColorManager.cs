@@ -351,70 +351,70 @@ public class ColorManager : MonoBehaviour
         else if (camChaos.transform.localPosition.x >= l1max && camChaos.transform.localPosition.x < l2min)
         {
             float t = (camChaos.transform.localPosition.x - l1max) / (l2min - l1max);
-            Color water = Color.Lerp(l1pnc, l2pnc, t);
+            Color highlight = Color.Lerp(l1pnc, l2pnc, t);
             foreach (CSHighlighterController h in hs)
             {
-                h.ChangeColor(water);
+                h.ChangeColor(highlight);
             }
         }
         else if (camChaos.transform.localPosition.x >= l2min && camChaos.transform.localPosition.x < l2max)
         {
-            Color water = l2pnc;
+            Color highlight = l2pnc;
             foreach (CSHighlighterController h in hs)
             {
-                h.ChangeColor(water);
+                h.ChangeColor(highlight);
             }
         }
 
         else if (camChaos.transform.localPosition.x >= l2max && camChaos.transform.localPosition.x < l3min)
         {
             float t = (camChaos.transform.localPosition.x - l2max) / (l3min - l2max);
-            Color water = Color.Lerp(l2pnc, chaosl3pnc, t);
+            Color highlight = Color.Lerp(l2pnc, chaosl3pnc, t);
             foreach (CSHighlighterController h in hs)
             {
-                h.ChangeColor(water);
+                h.ChangeColor(highlight);
             }
         }
         else if (camChaos.transform.localPosition.x >= l3min && camChaos.transform.localPosition.x < l3max)
         {
-            Color water = chaosl3pnc;
+            Color highlight = chaosl3pnc;
             foreach (CSHighlighterController h in hs)
             {
-                h.ChangeColor(water);
+                h.ChangeColor(highlight);
             }
         }
         else if (camChaos.transform.localPosition.x >= l3max && camChaos.transform.localPosition.x < l4min)
         {
             float t = (camChaos.transform.localPosition.x - l3max) / (l4min - l3max);
-            Color water = Color.Lerp(chaosl3pnc, l4pnc, t);
+            Color highlight = Color.Lerp(chaosl3pnc, l4pnc, t);
             foreach (CSHighlighterController h in hs)
             {
-                h.ChangeColor(water);
+                h.ChangeColor(highlight);
             }
         }
         else if (camChaos.transform.localPosition.x >= l4min && camChaos.transform.localPosition.x < l4max)
         {
-            Color water = l4pnc;
+            Color highlight = l4pnc;
             foreach (CSHighlighterController h in hs)
             {
-                h.ChangeColor(water);
+                h.ChangeColor(highlight);
             }
         }
         else if (camChaos.transform.localPosition.x >= l4max && camChaos.transform.localPosition.x < l5min)
         {
             float t = (camChaos.transform.localPosition.x - l4max) / (l5min - l4max);
-            Color water = Color.Lerp(l4pnc, l5pnc, t);
+            Color highlight = Color.Lerp(l4pnc, l5pnc, t);
             foreach (CSHighlighterController h in hs)
             {
-                h.ChangeColor(water);
+                h.ChangeColor(highlight);
             }
         }
         else if (camChaos.transform.localPosition.x >= l5min)
         {
-            Color water = l5pnc;
+            Color highlight = l5pnc;
             foreach (CSHighlighterController h in hs)
             {
-                h.ChangeColor(water);
+                h.ChangeColor(highlight);
             }
         }
         #endregion

@@ -20,7 +20,7 @@ public class CountDownDaemon : MonoBehaviour {
 	private GameObject objectCallBack;
 	private string waitingTime=string.Empty;
 
-	DateTime t1;
+	DateTime endTime;
 	TimeSpan diff;
 
 	public static CountDownDaemon instance;
@@ -49,28 +49,28 @@ public class CountDownDaemon : MonoBehaviour {
 	public void StartCountDown(){
 		// Guard keeps a second call from starting a parallel CountDown loop.
 		if (!IsInvoking ("CountDown")) {
-			string saveDate2 = PlayerPrefs.GetString ("Death_Date");
+			string saveDate = PlayerPrefs.GetString ("Death_Date");
 			// An empty or unparsable Death_Date starts the wait from now.
-			if (!DateTime.TryParse(saveDate2, out t1)){
-				t1 = DateTime.Now;
+			if (!DateTime.TryParse(saveDate, out endTime)){
+				endTime = DateTime.Now;
 			}
 			// End time is the saved death time plus the penalty, so time spent with the game
 			// closed counts toward the wait.
-			t1 = t1.AddSeconds (penaltySeconds * gameOverTimes);
+			endTime = endTime.AddSeconds (penaltySeconds * gameOverTimes);
 			Invoke ("CountDown", 0);
 		}
 	}
 
 	void CountDown(){
 		if (externalText != null) {
-			diff = t1.Subtract(DateTime.Now);
+			diff = endTime.Subtract(DateTime.Now);
 			// Hours count as minutes; 90 seconds displays as "01:30".
 			waitingTime = ((int)diff.TotalMinutes).ToString("00")+":"+diff.Seconds.ToString("00");
 			externalText.text = waitingTime;
 		}
 		// Checked once a second; at the end the saved date is cleared and the Manager object gets
 		// CountDownFinished.
-		if (DateTime.Compare (t1, DateTime.Now) <= 0) {
+		if (DateTime.Compare (endTime, DateTime.Now) <= 0) {
 			PlayerPrefs.SetString ("Death_Date",string.Empty);
 			waitingTime = string.Empty;
 			externalText = null;
@@ -95,7 +95,7 @@ public class CountDownDaemon : MonoBehaviour {
 		
 	public void SetExternalText(Text t){
 		externalText = t;
-		diff = t1.Subtract(DateTime.Now);
+		diff = endTime.Subtract(DateTime.Now);
 		waitingTime = ((int)diff.TotalMinutes).ToString("00")+":"+diff.Seconds.ToString("00");
 		externalText.text = waitingTime;
 	}
@@ -120,21 +120,21 @@ public class CountDownDaemon : MonoBehaviour {
 			// Reminders are only needed while the game is out of focus.
 			LocalNotifications.RemoveAll();
 			
-			string saveDate2 = PlayerPrefs.GetString("Exit_Date");
-			DateTime t2 = DateTime.Now;
+			string saveDate = PlayerPrefs.GetString("Exit_Date");
+			DateTime exitDate = DateTime.Now;
 			// A missing or unparsable Exit_Date counts as zero days away, so no reward is given.
-			if (!DateTime.TryParse(saveDate2, out t2)){
-				t2 = DateTime.Now;
+			if (!DateTime.TryParse(saveDate, out exitDate)){
+				exitDate = DateTime.Now;
 			}
 
 			// The checks are not exclusive: five or more days away also gets the three-day and
 			// one-day rewards.
-			if((DateTime.Now-t2).Days >= 5)
+			if((DateTime.Now-exitDate).Days >= 5)
 			{
 				PurchaseManager.Diamonds += 3;
 			}
 
-			if((DateTime.Now-t2).Days >= 3)
+			if((DateTime.Now-exitDate).Days >= 3)
 			{
 				string c = string.Empty;
 				if(MapManager.CanChaos){
@@ -158,7 +158,7 @@ public class CountDownDaemon : MonoBehaviour {
 				PlayerPrefs.Save();
 			}
 
-			if((DateTime.Now-t2).Days >= 1)
+			if((DateTime.Now-exitDate).Days >= 1)
 			{
 				// A day or more away refills lives to 20.
 				PlayerPrefs.SetInt("Lives",LivesManager.MAXLIVES);

@@ -272,8 +272,8 @@ public class LevelManager : MonoBehaviour
 		StopTime ();
 		this.GetComponent<BallManager>().enabled = false;
 		int shots = lostLives;
-		float levelTime = (shotTime - startTime);
-		int points = CalculateStars (shots, levelTime);
+		float shotElapsedTime = (shotTime - startTime);
+		int points = CalculateStars (shots, shotElapsedTime);
 		SaveScore (points);
 		RestOfWin (points);
 
@@ -295,10 +295,10 @@ public class LevelManager : MonoBehaviour
 		if(levelSelected.Contains("fb"))
 		{
 			string value = levelSelected.Replace ("11_fb_", string.Empty);
-			int firstPlay = int.Parse (value);
-			if( firstPlay < MapManager.MAXFBLEVEL){
-				PlayerPrefs.SetInt("FBLevel" + chaos ,firstPlay+1);
-				PlayerPrefs.SetString("currentLevel" + chaos ,"11_fb_" + (firstPlay+1));
+			int nivel = int.Parse (value);
+			if( nivel < MapManager.MAXFBLEVEL){
+				PlayerPrefs.SetInt("FBLevel" + chaos ,nivel+1);
+				PlayerPrefs.SetString("currentLevel" + chaos ,"11_fb_" + (nivel+1));
 			}else{
 				PlayerPrefs.SetString("currentLevel" + chaos ,PlayerPrefs.GetInt("Level" + chaos ,1).ToString());
 			}
@@ -306,10 +306,10 @@ public class LevelManager : MonoBehaviour
 		else if(levelSelected.Contains("star"))
 		{
 			string value = levelSelected.Replace ("6_star_", string.Empty);
-			int firstPlay = int.Parse (value);
-			if( firstPlay < MapManager.MAXSTARLEVEL){
-				PlayerPrefs.SetInt("STARLevel" + chaos ,firstPlay+1);
-				PlayerPrefs.SetString("currentLevel" + chaos ,"6_star_" + (firstPlay+1));
+			int nivel = int.Parse (value);
+			if( nivel < MapManager.MAXSTARLEVEL){
+				PlayerPrefs.SetInt("STARLevel" + chaos ,nivel+1);
+				PlayerPrefs.SetString("currentLevel" + chaos ,"6_star_" + (nivel+1));
 			}else{
 				PlayerPrefs.SetString("currentLevel" + chaos ,PlayerPrefs.GetInt("Level" + chaos ,1).ToString());
 			}
@@ -317,10 +317,10 @@ public class LevelManager : MonoBehaviour
 		else if(levelSelected.Contains("tw"))
 		{
 			string value = levelSelected.Replace ("61_tw_", string.Empty);
-			int firstPlay = int.Parse (value);
-			if( firstPlay < MapManager.MAXTWLEVEL){
-				PlayerPrefs.SetInt("TWLevel" + chaos ,firstPlay+1);
-				PlayerPrefs.SetString("currentLevel" + chaos ,"61_tw_" + (firstPlay+1));
+			int nivel = int.Parse (value);
+			if( nivel < MapManager.MAXTWLEVEL){
+				PlayerPrefs.SetInt("TWLevel" + chaos ,nivel+1);
+				PlayerPrefs.SetString("currentLevel" + chaos ,"61_tw_" + (nivel+1));
 			}else{
 				PlayerPrefs.SetString("currentLevel" + chaos ,PlayerPrefs.GetInt("Level" + chaos ,1).ToString());
 			}
@@ -368,19 +368,19 @@ public class LevelManager : MonoBehaviour
 		if(SceneManager.GetActiveScene().name.Contains("fb"))
 		{
 			string value = SceneManager.GetActiveScene().name.Replace ("11_fb_", string.Empty);
-			int firstPlay = int.Parse (value);
+			int nivel = int.Parse (value);
 
-			PlayerPrefs.SetString("currentLevel" + chaos, "11_fb_" + firstPlay );
+			PlayerPrefs.SetString("currentLevel" + chaos, "11_fb_" + nivel );
 		}else if(SceneManager.GetActiveScene().name.Contains("star"))
 		{
 			string value = SceneManager.GetActiveScene().name.Replace ("6_star_", string.Empty);
-			int firstPlay = int.Parse (value);
-			PlayerPrefs.SetString("currentLevel" + chaos, "6_star_" + firstPlay );
+			int nivel = int.Parse (value);
+			PlayerPrefs.SetString("currentLevel" + chaos, "6_star_" + nivel );
 		}else if(SceneManager.GetActiveScene().name.Contains("tw"))
 		{
 			string value = SceneManager.GetActiveScene().name.Replace ("61_tw_", string.Empty);
-			int firstPlay = int.Parse (value);
-			PlayerPrefs.SetString("currentLevel" + chaos, "61_tw_" + firstPlay );
+			int nivel = int.Parse (value);
+			PlayerPrefs.SetString("currentLevel" + chaos, "61_tw_" + nivel );
 		}else	
 		{
 			PlayerPrefs.SetString("currentLevel" + chaos, int.Parse( SceneManager.GetActiveScene().name ).ToString() );

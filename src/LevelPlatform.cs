@@ -23,12 +23,12 @@ public class LevelPlatform : MonoBehaviour
         if (gameObject.layer == 11)
             chaos = "_Chaos";
 
-        Color col = Color.white;
+        Color color = Color.white;
         bool state = false;
         if (current)
         {
             DrawPath();
-            col = Color.green;
+            color = Color.green;
             state = true;
 
             if (gameObject.layer == 11)
@@ -46,8 +46,8 @@ public class LevelPlatform : MonoBehaviour
         }
         else if (!unlocked)
         {
-            col = new Color(0.21176471f, 0.21176471f, 0.21176471f);
-            col.a = 0.09803922f;
+            color = new Color(0.21176471f, 0.21176471f, 0.21176471f);
+            color.a = 0.09803922f;
             state = false;
         }
         else
@@ -67,14 +67,14 @@ public class LevelPlatform : MonoBehaviour
             state = true;
             switch (result)
             {
-                case 0: col = Color.white; break;
-                case 1: col = new Color(0.6627451f, 0.5882353f, 0.27058825f); break;
-                case 2: col = new Color(0.62352943f, 0.62352943f, 0.62352943f); break;
-                case 3: col = Color.yellow; break;
+                case 0: color = Color.white; break;
+                case 1: color = new Color(0.6627451f, 0.5882353f, 0.27058825f); break;
+                case 2: color = new Color(0.62352943f, 0.62352943f, 0.62352943f); break;
+                case 3: color = Color.yellow; break;
             }
         }
         this.col.enabled = state;
-        ren.material.color = col;
+        ren.material.color = color;
     }
 
     public void DrawPath()

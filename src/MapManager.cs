@@ -699,8 +699,8 @@ public class MapManager : MonoBehaviour
 		}
 		else if (levelSelected.Contains("tw")) // 61_tw  >  61_tw_1
 		{
-			string starName = levelSelected.Replace(PREFTW, string.Empty);
-			int nivel = int.Parse(starName);
+			string twName = levelSelected.Replace(PREFTW, string.Empty);
+			int nivel = int.Parse(twName);
 			if (nivel < MAXTWLEVEL)
 			{
 				PlayerPrefs.SetInt("TWLevel" + name, nivel + 1);

@@ -8,13 +8,13 @@ public class ParticleColorPicker : MonoBehaviour {
 	void Update ()
 	{
 		// Buffer sized to the live particle count each frame; the same count is written back.
-		ParticleSystem.Particle[] m_Particles = new ParticleSystem.Particle[ps.particleCount];
-		ps.GetParticles(m_Particles);
+		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[ps.particleCount];
+		ps.GetParticles(particles);
 		Color c = ColorManager.bc;
-		for (int i=0; i < m_Particles.Length; i++)
+		for (int i=0; i < particles.Length; i++)
 		{
-		    m_Particles[i].startColor = new Color(c.r, c.g, c.b, m_Particles[i].startColor.a / 255f);
+		    particles[i].startColor = new Color(c.r, c.g, c.b, particles[i].startColor.a / 255f);
 		}
-		ps.SetParticles(m_Particles, ps.particleCount);
+		ps.SetParticles(particles, ps.particleCount);
 	}
 }

@@ -10,28 +10,28 @@ public class PopUpPiece : PopUp {
 	public Fade fade;
 
 	override public void Start(){
-		Color col =  ColorManager.LevelTextColor("1");
-		Color aux = ColorManager.LevelTextColor ("1");
+		Color disabled =  ColorManager.LevelTextColor("1");
+		Color buttonColor = ColorManager.LevelTextColor ("1");
 		switch(PieceManager.currentPiece){
 		case 0:
-			col =  ColorManager.LevelTextColor("1");
-			aux = ColorManager.LevelTextColor ("1");
+			disabled =  ColorManager.LevelTextColor("1");
+			buttonColor = ColorManager.LevelTextColor ("1");
 			break;
 		case 1:
-			col =  ColorManager.LevelTextColor("31");
-			aux = ColorManager.LevelTextColor ("31");
+			disabled =  ColorManager.LevelTextColor("31");
+			buttonColor = ColorManager.LevelTextColor ("31");
 			break;
 		case 2:
-			col =  ColorManager.LevelTextColor("51");
-			aux = ColorManager.LevelTextColor ("51");
+			disabled =  ColorManager.LevelTextColor("51");
+			buttonColor = ColorManager.LevelTextColor ("51");
 			break;
 		case 3:
-			col =  ColorManager.LevelTextColor("66");
-			aux = ColorManager.LevelTextColor ("66");
+			disabled =  ColorManager.LevelTextColor("66");
+			buttonColor = ColorManager.LevelTextColor ("66");
 			break;
 		case 4:
-			col =  ColorManager.LevelTextColor("76");
-			aux = ColorManager.LevelTextColor ("76");
+			disabled =  ColorManager.LevelTextColor("76");
+			buttonColor = ColorManager.LevelTextColor ("76");
 			break;
 
 		}
@@ -41,12 +41,12 @@ public class PopUpPiece : PopUp {
 			offset = 1;
 		}
 		image.sprite = sprites[PieceManager.currentPiece + (5 * offset)];
-		col.a = 0.7058824f;
+		disabled.a = 0.7058824f;
 		ColorBlock cb = button.colors;
-		cb.normalColor = aux;
-		cb.highlightedColor = aux;
-		cb.disabledColor = col;
-		cb.pressedColor = col;
+		cb.normalColor = buttonColor;
+		cb.highlightedColor = buttonColor;
+		cb.disabledColor = disabled;
+		cb.pressedColor = disabled;
 		button.colors = cb;
 
 	}

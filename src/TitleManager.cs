@@ -22,11 +22,11 @@ public class TitleManager : MonoBehaviour
     {
         SoundManager.instance.PlaySound(8);
 
-        int total = 0;
+        int visual = 0;
 
         if (MapManager.CanChaos)
         {
-            total = 5;
+            visual = 5;
             playText.color = ColorManager.ChaosTitleTextColor();
             buttonBorder.color = ColorManager.NormalTitleTextColor();
         }
@@ -37,21 +37,21 @@ public class TitleManager : MonoBehaviour
             // Saved level picks the title visual, e.g. level 42 gives 1 and level 80 gives 4;
             // chaos always uses 5.
             if (lvlActual <= MapManager.MAXLEVEL1)
-                total = 0;
+                visual = 0;
             else if (lvlActual <= MapManager.MAXLEVEL2)
-                total = 1;
+                visual = 1;
             else if (lvlActual <= MapManager.MAXLEVEL3)
-                total = 2;
+                visual = 2;
             else if (lvlActual <= MapManager.MAXLEVEL4)
-                total = 3;
+                visual = 3;
             else
-                total = 4;
+                visual = 4;
         }
 
         for (int i = 0; i < ps.Length; i++)
         {
-            // At most one entry stays active; if ps is shorter than total + 1, none is shown.
-            ps[i].SetActive(total == i);
+            // At most one entry stays active; if ps is shorter than visual + 1, none is shown.
+            ps[i].SetActive(visual == i);
         }
 
         if (MapManager.CanChaos)
